@@ -1,0 +1,11 @@
+namespace GooglePlayGames.BasicApi
+{
+    /// <summary>
+    /// Chooses between cached-or-network reads and network-only reads.
+    /// </summary>
+    public enum DataSource
+    {
+        ReadCacheOrNetwork,
+        ReadNetworkOnly
+    }
+}

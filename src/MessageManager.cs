@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public partial class MessageManager : MonoBehaviour {
+	/// <summary>
+	/// The handler is attached only while enabled, so a disabled manager receives no score changes.
+	/// </summary>
+	private void OnEnable() {
+		EventManager.Current.OnScoreChanged += ScoreChangedHandler;
+	}
+
+	private void OnDisable() {
+		EventManager.Current.OnScoreChanged -= ScoreChangedHandler;
+	}
+}
