@@ -55,7 +55,7 @@ public class Group : MonoBehaviour
             return;
         }
 
-        if ((GameManager.time - lastFall) >= GameManager.Current.secondsBetweenBlockMove && GameManager.Current.runningState == RunningState.Running)
+        if ((GameManager.time - lastFall) >= GameManager.Current.secondsBetweenBlockMove && GameManager.Current.runningState == RunningState.Normal)
         {
             transform.position += new Vector3(0, -1, 0);
 

@@ -13,7 +13,7 @@ public class LevelManager : MonoBehaviour {
 	}
 
 	private void Update() {
-		if (GameManager.Current.state == GameState.Running && GameManager.Current.runningState == GameRunningState.Normal) {
+		if (GameManager.Current.state == GameState.Running && GameManager.Current.runningState == RunningState.Normal) {
 			// The level rises only while running normally. It rises once secondsBetweenLevelChange
 			// has passed since the last change, measured on GameManager.time. For example, with 30
 			// seconds and after Reset, the first rise happens once time passes 30.

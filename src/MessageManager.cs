@@ -11,4 +11,8 @@ public partial class MessageManager : MonoBehaviour {
 	private void OnDisable() {
 		EventManager.Current.OnScoreChanged -= ScoreChangedHandler;
 	}
+
+	private void ScoreChangedHandler(ScoreChangedEventArgs e) {
+		Debug.Log(string.Format("Score changed by {0}, now {1}", e.CalculatedScore, ScoreManager.Current.score));
+	}
 }

@@ -25,7 +25,7 @@ public class Player : MonoBehaviour {
 		}
 
 		// Input is read only while running normally.
-		if (GameManager.Current.state != GameState.Running || GameManager.Current.runningState != GameRunningState.Normal) {
+		if (GameManager.Current.state != GameState.Running || GameManager.Current.runningState != RunningState.Normal) {
 			return;
 		}
 
@@ -42,7 +42,7 @@ public class Player : MonoBehaviour {
 			TryMove(Vector3.down);
 		} else if (Input.GetKeyDown(KeyCode.Space)) {
 			TryRotate();
-		} else if (AppDataManager.AppData.controlScheme == ControlScheme.Pining && touchAdapter.isTouched && touchAdapter.phase == TouchPhase.Began) {
+		} else if (AppDataManager.AppData.controlScheme == ControlScheme.Taps && touchAdapter.isTouched && touchAdapter.phase == TouchPhase.Began) {
 			Vector3 touchPos = touchAdapter.worldPosition;
 			Vector3 touchVector = touchPos - transform.position;
 			float radius = rotateTouchRadiusBlockRatio * centerBlock.GetWorldSize().x;

@@ -1,0 +1,79 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The bomb: a click chooses it, and the next tap on the grid deletes the player's blocks in the
+/// 3 × 3 cells around the tapped cell.
+/// </summary>
+public class FeatureBombPanel : MonoBehaviour {
+	public GameObject LblCount;
+
+	private void Update() {
+		if (GameManager.Current.state != GameState.Running || GameManager.Current.runningState != RunningState.ChoosingBomb) {
+			return;
+		}
+
+		TouchAdapter touchAdapter = this.GetTouchAdapter();
+		if (touchAdapter.isTouched && touchAdapter.phase == TouchPhase.Began) {
+			Vector2 cell = Grid.Current.roundVec2(touchAdapter.worldPosition);
+			if (Grid.Current.insideBorder(cell)) {
+				StartCoroutine(Explode(cell));
+			}
+		}
+	}
+
+	public void BtnBomb_Click() {
+		if (AppDataManager.AppData.numBomb > 0 && GameManager.Current.state == GameState.Running && GameManager.Current.runningState == RunningState.Normal) {
+			AudioManager.Current.PlaySfx(AudioManager.Current.sfxButtonClick);
+			GameManager.Current.runningState = RunningState.ChoosingBomb;
+		}
+	}
+
+	/// <summary>
+	/// The player's centre is not a Block, so it stays.
+	/// </summary>
+	private IEnumerator Explode(Vector2 cell) {
+		GameManager.Current.runningState = RunningState.Bombing;
+		Transform player = GameManager.Current.player.transform;
+
+		List<Block> blocks = new List<Block>();
+		for (int y = -1; y <= 1; y++) {
+			for (int x = -1; x <= 1; x++) {
+				Vector2 v = cell + new Vector2(x, y);
+				Transform t = Grid.Current.insideBorder(v) ? Grid.Current.getFromGrid(v) : null;
+				if (t != null && t.parent == player && t.GetComponent<Block>() != null) {
+					blocks.Add(t.GetComponent<Block>());
+				}
+			}
+		}
+
+		List<Coroutine> deletes = new List<Coroutine>();
+		foreach (Block block in blocks) {
+			deletes.Add(StartCoroutine(block.StartDelete()));
+		}
+		AudioManager.Current.PlaySfx(AudioManager.Current.sfxBombExplode);
+		EventManager.Current.RaiseFeatureBombExploded(blocks);
+
+		AppDataManager.AppData.numBomb--;
+		AppDataManager.Save();
+		UpdateDisplay(animate: false);
+
+		foreach (Coroutine delete in deletes) {
+			yield return delete;
+		}
+		GameManager.Current.runningState = RunningState.Normal;
+	}
+
+	/// <summary>
+	/// Shows the bombs left, counted up when animate.
+	/// </summary>
+	public void UpdateDisplay(bool animate) {
+		if (animate) {
+			LblCount.GetComponent<CountTo>().BeginCount(AppDataManager.AppData.numBomb);
+		} else {
+			LblCount.GetComponent<Text>().text = AppDataManager.AppData.numBomb.ToString();
+		}
+	}
+}

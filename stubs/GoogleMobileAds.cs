@@ -1,0 +1,86 @@
+// Stand-in for the Google Mobile Ads SDK: ads "load" at once, showing and hiding print a line, and
+// an interstitial closes as soon as it is shown. Nothing is fetched.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        public static void Initialize(string appId) { }
+    }
+
+    public enum AdPosition { Bottom }
+
+    public class AdSize
+    {
+        public AdSize(int width, int height) { Width = width; Height = height; }
+
+        public int Width { get; private set; }
+        public int Height { get; private set; }
+    }
+
+    public class AdRequest
+    {
+        private AdRequest() { }
+
+        public class Builder
+        {
+            public AdRequest Build() { return new AdRequest(); }
+        }
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs { }
+
+    public class CustomNativeEventArgs : EventArgs { }
+
+    public class BannerView
+    {
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
+
+        public void LoadAd(AdRequest request) { }
+
+        public void Show() { Console.WriteLine("Ads: banner shown"); }
+
+        public void Hide() { Console.WriteLine("Ads: banner hidden"); }
+    }
+
+    public class InterstitialAd
+    {
+        private bool isLoaded;
+
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public InterstitialAd(string adUnitId) { }
+
+        public void LoadAd(AdRequest request) { isLoaded = true; }
+
+        public bool IsLoaded() { return isLoaded; }
+
+        /// <summary>
+        /// Shows a loaded ad once, then raises OnAdClosed at once.
+        /// </summary>
+        public void Show()
+        {
+            if (!isLoaded)
+            {
+                return;
+            }
+            isLoaded = false;
+            Console.WriteLine("Ads: interstitial shown");
+            if (OnAdClosed != null)
+            {
+                OnAdClosed(this, EventArgs.Empty);
+            }
+        }
+
+        public void Destroy() { isLoaded = false; }
+    }
+}
+
+namespace GoogleMobileAds.Api.Mediation.AppLovin
+{
+    public static class AppLovin
+    {
+        public static void Initialize() { }
+    }
+}
