@@ -13,6 +13,7 @@ public class Game {
     public Game(string dataPath, int? seed = null, bool debug = false) {
         Application.persistentDataPath = dataPath;
         Debug.isDebugBuild = debug;
+        Screen.dpi = 480;
         if (seed != null) UnityEngine.Random.InitState(seed.Value);
         Scene.Build();
         Engine.Step(Step);

@@ -150,6 +150,7 @@ public static class Scene {
         view.LblGameOverScore = Counter("LblGameOverScore", view.PanGameOver);
         view.ImgGameOverTrophyIcon = Image("ImgGameOverTrophyIcon", view.PanGameOver);
         view.PanPaused = Make("PanPaused", go);
+        Label("LblPaused", view.PanPaused, "PAUSED");
         view.BtnChangeTheme = Button("BtnChangeTheme", view.PanPaused);
         view.PanChooseControlScheme = Add<ChooseControlSchemeScript>("PanChooseControlScheme", go).gameObject;
         view.BtnPause = Animated("BtnPause", go);

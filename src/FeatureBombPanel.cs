@@ -63,6 +63,10 @@ public class FeatureBombPanel : MonoBehaviour {
 		foreach (Coroutine delete in deletes) {
 			yield return delete;
 		}
+		// The tap is the bomb's: the player reads touches again only once it is lifted.
+		while (Input.touchCount > 0) {
+			yield return null;
+		}
 		GameManager.Current.runningState = RunningState.Normal;
 	}
 
