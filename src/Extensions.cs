@@ -1,3 +1,6 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class Extensions {
@@ -29,5 +32,26 @@ public static class Extensions {
 
 	public static void CenterView(this GameObject gameObject) {
 		gameObject.transform.localPosition = Vector3.zero;
+	}
+
+	/// <summary>
+	/// Runs the routines side by side and ends in the frame the last of them ends.
+	/// </summary>
+	public static IEnumerator WaitAll(this MonoBehaviour behaviour, IEnumerable<IEnumerator> routines) {
+		int running = 0;
+		foreach (IEnumerator routine in routines) {
+			running++;
+			behaviour.StartCoroutine(Then(routine, () => running--));
+		}
+		while (running > 0) {
+			yield return null;
+		}
+	}
+
+	private static IEnumerator Then(IEnumerator routine, Action done) {
+		while (routine.MoveNext()) {
+			yield return routine.Current;
+		}
+		done();
 	}
 }

@@ -49,10 +49,11 @@ public class FeatureBombPanel : MonoBehaviour {
 			}
 		}
 
-		List<Coroutine> deletes = new List<Coroutine>();
+		List<IEnumerator> deletes = new List<IEnumerator>();
 		foreach (Block block in blocks) {
-			deletes.Add(StartCoroutine(block.StartDelete()));
+			deletes.Add(block.StartDelete());
 		}
+		Coroutine deleting = StartCoroutine(this.WaitAll(deletes));
 		AudioManager.Current.PlaySfx(AudioManager.Current.sfxBombExplode);
 		EventManager.Current.RaiseFeatureBombExploded(blocks);
 
@@ -60,9 +61,7 @@ public class FeatureBombPanel : MonoBehaviour {
 		AppDataManager.Save();
 		UpdateDisplay(animate: false);
 
-		foreach (Coroutine delete in deletes) {
-			yield return delete;
-		}
+		yield return deleting;
 		// The tap is the bomb's: the player reads touches again only once it is lifted.
 		while (Input.touchCount > 0) {
 			yield return null;

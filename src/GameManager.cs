@@ -77,17 +77,15 @@ public class GameManager : MonoBehaviour {
 		spawner.isEnabled = false;
 		AudioManager.Current.PlaySfx(AudioManager.Current.sfxGameOver);
 
-		List<Coroutine> animations = new List<Coroutine>();
+		List<IEnumerator> animations = new List<IEnumerator>();
 		foreach (Block block in player.GetComponentsInChildren<Block>()) {
-			animations.Add(StartCoroutine(block.StartDeleteEndGame()));
+			animations.Add(block.StartDeleteEndGame());
 		}
 		foreach (PlaceholderBlock placeholder in Grid.Current.placeholderGrid) {
-			animations.Add(StartCoroutine(placeholder.StartHide()));
+			animations.Add(placeholder.StartHide());
 		}
-		animations.Add(StartCoroutine(player.StartEndGame()));
-		foreach (Coroutine animation in animations) {
-			yield return animation;
-		}
+		animations.Add(player.StartEndGame());
+		yield return StartCoroutine(this.WaitAll(animations));
 
 		state = GameState.Ended;
 		EventManager.Current.RaiseGameOver();

@@ -123,7 +123,7 @@ public class Grid : MonoBehaviour {
 				}
 			}
 
-			List<Coroutine> moves = new List<Coroutine>();
+			List<IEnumerator> moves = new List<IEnumerator>();
 			foreach (Block block in player.GetComponentsInChildren<Block>().Where(b => !b.isDestroying)) {
 				Vector2 offset = roundVec2(block.transform.position) - c;
 				Vector2 moveBy = new Vector2(-Mathf.Sign(offset.x) * full.Count(n => n < Mathf.Abs(offset.x)), -Mathf.Sign(offset.y) * full.Count(n => n < Mathf.Abs(offset.y)));
@@ -133,11 +133,9 @@ public class Grid : MonoBehaviour {
 				int ring = (int)Mathf.Max(Mathf.Abs(offset.x), Mathf.Abs(offset.y));
 				int movingRingsInside = Enumerable.Range(full.Min() + 1, ring - full.Min() - 1).Count(n => !full.Contains(n));
 				float delay = anim.blockMoveInitialDelayTimeSeconds + movingRingsInside * anim.blockMoveSubsequentDelayTimeSeconds;
-				moves.Add(StartCoroutine(block.MoveBy(moveBy, delay)));
+				moves.Add(block.MoveBy(moveBy, delay));
 			}
-			foreach (Coroutine move in moves) {
-				yield return move;
-			}
+			yield return StartCoroutine(this.WaitAll(moves));
 		}
 
 		GameManager.Current.runningState = RunningState.Normal;
