@@ -3,8 +3,6 @@ using UnityEngine;
 using Xunit;
 
 public class PlayTests {
-    static readonly int[] Ring1 = { -1, -1, 0, -1, 1, -1, -1, 0, 1, 0, -1, 1, 0, 1, 1, 1 };
-
     static Group Drop(int shape, int x) {
         var group = Object.Instantiate(GameManager.Current.spawner.groups[shape]).GetComponent<Group>();
         group.StartCoroutine(group.InitPosition(new Vector2(x, global::Grid.Current.h - 1), true));
@@ -47,7 +45,7 @@ public class PlayTests {
     [Fact]
     public void FullRingIsClearedScoredAndOuterBlocksSlideInAndMerge() {
         using var s = Debug();
-        s.Place(Ring1.Concat(new[] { 2, 0, 2, 2, 1, 2 }).ToArray());
+        s.Place(Session.Ring1.Concat(new[] { 2, 0, 2, 2, 1, 2 }).ToArray());
         Object.FindObjectsOfType(typeof(TestManager)).Cast<TestManager>().Single().gameObject.SetActive(false);
         GameManager.Current.spawner.gameObject.SetActive(true);
         s.Run("key DownArrow", "wait 0.8");
@@ -65,7 +63,7 @@ public class PlayTests {
         AppDataManager.AppData.initialLevel = 3;
         s.StartGame();
         var ring2 = Enumerable.Range(-2, 5).SelectMany(x => Enumerable.Range(-2, 5).Select(y => (x, y))).Where(c => System.Math.Max(System.Math.Abs(c.x), System.Math.Abs(c.y)) == 2);
-        s.Place(Ring1.Concat(ring2.SelectMany(c => new[] { c.x, c.y })).ToArray());
+        s.Place(Session.Ring1.Concat(ring2.SelectMany(c => new[] { c.x, c.y })).ToArray());
         s.Run("key DownArrow", "wait 3");
         Assert.Equal(24 * 10 * 2 * 3, ScoreManager.Current.score);
         Assert.DoesNotContain(s.Grid(), l => l.Contains('P'));
@@ -122,7 +120,7 @@ public class PlayTests {
     [Fact]
     public void HighscoreAndSettingsAreReadBackOnTheNextStart() {
         using var s = Debug();
-        s.Place(Ring1);
+        s.Place(Session.Ring1);
         s.Run("key DownArrow", "wait 2", "click GameView BtnPause_Click", "click GameView BtnHome_Click", "wait 1",
             "click MainMenuView BtnSettings_Click", "click SettingsView BtnToggleMusicState_Click");
         s.Restart();

@@ -4,8 +4,6 @@ using UnityEngine.UI;
 using Xunit;
 
 public class ScreensTests {
-    static readonly int[] Ring1 = { -1, -1, 0, -1, 1, -1, -1, 0, 1, 0, -1, 1, 0, 1, 1, 1 };
-
     static GameView View => (GameView)CanvasManager.Current.views[2];
 
     static Session Started(string scheme = "Buttons") {
@@ -103,7 +101,7 @@ public class ScreensTests {
         s.StartGame("Buttons");
         Assert.True(View.PanButtons.activeSelf);
         Assert.False(View.ImgLogo.activeSelf);
-        s.Place(Ring1);
+        s.Place(Session.Ring1);
         string show = s.Run("wait 0.1", "click PanButtons BtnDown_Click", "wait 0.8", "show");
         Assert.Contains("LblCurrentScore: 160", show);
         Assert.Contains("LblLevel: Level 2", show);
@@ -169,7 +167,7 @@ public class ScreensTests {
     [Fact]
     public void GameOverCountsTheNewHighscoreAndReplayAndHomeWork() {
         using var s = Started();
-        s.Place(Ring1);
+        s.Place(Session.Ring1);
         s.Run("wait 0.1", "click PanButtons BtnDown_Click", "wait 2");
         EndGame(s);
         string show = s.Run("show");

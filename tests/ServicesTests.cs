@@ -5,7 +5,6 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 public class ServicesTests {
-    static readonly int[] Ring1 = { -1, -1, 0, -1, 1, -1, -1, 0, 1, 0, -1, 1, 0, 1, 1, 1 };
     static readonly string[] BuyAll = { "click MainMenuView BtnStore_Click", "click StoreDialog BtnRemoveAds_Click",
         "click StoreDialog BtnMoreBombs_Click", "click StoreDialog BtnMoreSwapBlocks_Click", "click StoreDialog BtnClose_Click" };
 
@@ -39,7 +38,7 @@ public class ServicesTests {
         Assert.False(PlayGamesPlatform.Instance.IsAuthenticated());
         s.Run("wait 0.2", "click MainMenuView BtnStartGame_Click", "wait 1");
         Assert.True(PlayGamesPlatform.Instance.IsAuthenticated());
-        s.Place(Ring1);
+        s.Place(Session.Ring1);
         string shown = s.Run("key DownArrow", "wait 2", "click GameView BtnPause_Click", "click GameView BtnHome_Click", "wait 1",
             "click MainMenuView BtnLeaderboards_Click");
         Assert.Contains("Leaderboard " + GPGSIds.leaderboard_high_scores + ": 80", shown);
@@ -110,7 +109,7 @@ public class ServicesTests {
         using var s = new Session(debug: true);
         s.StartGame("Taps");
         Settings.Current.secondsBetweenLevelChange = 2;
-        s.Place(Ring1.Concat(new[] { 0, -2 }).ToArray());
+        s.Place(Session.Ring1.Concat(new[] { 0, -2 }).ToArray());
         s.Run("key DownArrow", "wait 2", "click PanFeatureBomb BtnBomb_Click", "touch 4 3", "wait 1", "click PanFeatureSwapNext BtnSwapNext_Click",
             "click GameView BtnPause_Click", "click GameView BtnHome_Click", "wait 3");
         var logged = s.Output.Split('\n').Where(l => l.StartsWith("Analytics:")).Skip(1).ToList();

@@ -14,6 +14,8 @@ using Xunit;
 public class Session : IDisposable {
     readonly StringWriter output = new StringWriter();
     readonly TextWriter console = Console.Out;
+    /// <summary>The offsets of ring 1 around the player's centre.</summary>
+    public static readonly int[] Ring1 = { -1, -1, 0, -1, 1, -1, -1, 0, 1, 0, -1, 1, 0, 1, 1, 1 };
     public readonly string Data;
     public Game Game;
 
