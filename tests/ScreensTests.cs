@@ -174,7 +174,7 @@ public class ScreensTests {
         Assert.Contains("LblGameOverLabel: NEW HIGHSCORE!", show);
         Assert.True(int.Parse(show.Split('\n').First(l => l.StartsWith("LblGameOverScore")).Substring(18)) < 80);
         Assert.Contains("LblGameOverScore: 80", s.Run("wait 1", "show"));
-        Assert.NotEmpty(Object.FindObjectsOfType(typeof(Transform)).Where(t => t.name == "NewHighscoreFX(Clone)"));
+        Assert.Contains(Object.FindObjectsOfType(typeof(Transform)), t => t.name == "NewHighscoreFX(Clone)");
         s.Run("click GameView BtnReplay_Click", "wait 1.5");
         Assert.Equal(GameState.Running, GameManager.Current.state);
         Assert.False(View.PanGameOver.activeSelf);

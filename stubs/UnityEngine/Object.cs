@@ -125,15 +125,13 @@ namespace UnityEngine {
         }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction {
+    public sealed class WaitForSeconds {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
     /// <summary>Runs to its first yield when started, then once a frame while what it waits for is done.</summary>
-    public sealed class Coroutine : YieldInstruction {
+    public sealed class Coroutine {
         internal IEnumerator routine;
         internal MonoBehaviour owner;
         internal bool done;
