@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -36,24 +37,12 @@ public class FeatureBombPanel : MonoBehaviour {
 	/// </summary>
 	private IEnumerator Explode(Vector2 cell) {
 		GameManager.Current.runningState = RunningState.Bombing;
-		Transform player = GameManager.Current.player.transform;
+		// The tapped cell is ring 0 around itself, and ring 1 the cells beside it.
+		List<Block> blocks = Grid.Current.getLayer(cell, 0, true).Concat(Grid.Current.getLayer(cell, 1, true))
+			.Where(t => t != null && t.GetComponent<Block>() != null)
+			.Select(t => t.GetComponent<Block>()).ToList();
 
-		List<Block> blocks = new List<Block>();
-		for (int y = -1; y <= 1; y++) {
-			for (int x = -1; x <= 1; x++) {
-				Vector2 v = cell + new Vector2(x, y);
-				Transform t = Grid.Current.insideBorder(v) ? Grid.Current.getFromGrid(v) : null;
-				if (t != null && t.parent == player && t.GetComponent<Block>() != null) {
-					blocks.Add(t.GetComponent<Block>());
-				}
-			}
-		}
-
-		List<IEnumerator> deletes = new List<IEnumerator>();
-		foreach (Block block in blocks) {
-			deletes.Add(block.StartDelete());
-		}
-		Coroutine deleting = StartCoroutine(this.WaitAll(deletes));
+		Coroutine deleting = StartCoroutine(this.WaitAll(blocks.Select(block => block.StartDelete()).ToList()));
 		AudioManager.Current.PlaySfx(AudioManager.Current.sfxBombExplode);
 		EventManager.Current.RaiseFeatureBombExploded(blocks);
 
