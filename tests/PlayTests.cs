@@ -3,12 +3,6 @@ using UnityEngine;
 using Xunit;
 
 public class PlayTests {
-    static Group Drop(int shape, int x) {
-        var group = Object.Instantiate(GameManager.Current.spawner.groups[shape]).GetComponent<Group>();
-        group.StartCoroutine(group.InitPosition(new Vector2(x, global::Grid.Current.h - 1), true));
-        return group;
-    }
-
     static Session Debug() {
         var s = new Session(debug: true);
         s.StartGame();
@@ -36,7 +30,7 @@ public class PlayTests {
         Assert.All(GameManager.Current.player.GetComponentsInChildren<Block>(), b => Assert.Equal(ThemeColor.Orange, b.GetComponent<UseThemeColor>().themeColor));
         s.Run("key Space", "key LeftArrow", "key LeftArrow", "key LeftArrow", "key LeftArrow");
         Assert.Equal(new[] { ".........", "P@.......", "P........" }, s.Grid().Skip(3).Take(3));
-        Drop(0, 1);
+        s.Drop(0, 1);
         s.Run("wait 4");
         Assert.Equal(".P.......", s.Grid()[3]);
         Assert.Equal(ThemeColor.Orange, global::Grid.Current.grid[1, 5].GetComponent<UseThemeColor>().themeColor);
@@ -97,7 +91,7 @@ public class PlayTests {
     [Fact]
     public void GroupPastTheBottomEndsTheGameAndPauseStopsTheClock() {
         using var s = Debug();
-        Drop(0, 0);
+        s.Drop(0, 0);
         s.Run("wait 0.5", "click GameView BtnPause_Click");
         string[] paused = s.Grid();
         s.Run("wait 2");
@@ -112,7 +106,7 @@ public class PlayTests {
     public void SpawnOnTakenCellsEndsTheGame() {
         using var s = Debug();
         s.Place(0, 4);
-        Drop(0, 4);
+        s.Drop(0, 4);
         s.Run("wait 0.1");
         Assert.Equal(GameState.Ending, GameManager.Current.state);
     }

@@ -13,8 +13,7 @@ public class ScreensTests {
     }
 
     static void EndGame(Session s) {
-        var group = Object.Instantiate(GameManager.Current.spawner.groups[0]).GetComponent<Group>();
-        group.StartCoroutine(group.InitPosition(new Vector2(0, global::Grid.Current.h - 1), true));
+        s.Drop(0, 0);
         for (int i = 0; i < 150 && GameManager.Current.state != GameState.Ended; i++) s.Run("wait 0.1");
     }
 

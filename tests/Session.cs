@@ -60,6 +60,13 @@ public class Session : IDisposable {
         return group.GetComponent<Group>();
     }
 
+    /// <summary>Drops a shape of the spawner's from the top row at x, as the spawner does.</summary>
+    public Group Drop(int shape, int x) {
+        var group = UnityEngine.Object.Instantiate(GameManager.Current.spawner.groups[shape]).GetComponent<Group>();
+        group.StartCoroutine(group.InitPosition(new Vector2(x, global::Grid.Current.h - 1), true));
+        return group;
+    }
+
     /// <summary>The grid as `show` prints it, top row first.</summary>
     public string[] Grid() => Game.Show().TrimEnd().Split('\n').Select(l => l.TrimEnd()).TakeLast(global::Grid.Current.h).ToArray();
 
