@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Shows one view at a time and the modals over it. At start every view and modal is hidden and
-/// the home view is shown. The back key goes to the current view.
+/// the home view is shown. The back key goes to the current view while no modal is open.
 /// </summary>
 public class CanvasManager : MonoBehaviour {
 	public static CanvasManager Current;
@@ -34,7 +34,7 @@ public class CanvasManager : MonoBehaviour {
 	}
 
 	private void Update() {
-		if (Input.GetKeyDown(KeyCode.Escape)) {
+		if (Input.GetKeyDown(KeyCode.Escape) && !Array.Exists(modals, modal => modal.gameObject.activeSelf)) {
 			currentView.OnBackPressed();
 		}
 	}

@@ -49,13 +49,13 @@ public class Group : MonoBehaviour
         }
 
         // Falling starts only after InitPosition found a valid spot and the appear animation has
-        // finished (SetAppeared).
+        // finished (SetAppeared), and stops while the game is not Running (paused).
         if (!hasPositionInit || !hasAppeared)
         {
             return;
         }
 
-        if ((GameManager.time - lastFall) >= GameManager.Current.secondsBetweenBlockMove && GameManager.Current.runningState == RunningState.Normal)
+        if ((GameManager.time - lastFall) >= GameManager.Current.secondsBetweenBlockMove && GameManager.Current.state == GameState.Running && GameManager.Current.runningState == RunningState.Normal)
         {
             transform.position += new Vector3(0, -1, 0);
 

@@ -92,7 +92,8 @@ public class PlayTests {
     public void GroupPastTheBottomEndsTheGameAndPauseStopsTheClock() {
         using var s = Debug();
         s.Drop(0, 0);
-        s.Run("wait 0.5", "click GameView BtnPause_Click");
+        // The group appears while paused, and its first fall is due at once.
+        s.Run("click GameView BtnPause_Click");
         string[] paused = s.Grid();
         s.Run("wait 2");
         Assert.Equal(paused, s.Grid());

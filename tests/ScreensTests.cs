@@ -141,7 +141,7 @@ public class ScreensTests {
         }
         s.Run("key Escape", "click GameView BtnChangeTheme_Click");
         Assert.Equal("Sun", View.BtnChangeTheme.transform.Find("Image").GetComponent<Image>().sprite.name);
-        string show = s.Run("click GameView BtnChangeControls_Click", "show");
+        string show = s.Run("click GameView BtnChangeControls_Click", "key Escape", "show");
         Assert.Contains("modal: ChooseControlSchemeDialog", show);
         Assert.False(View.PanPaused.activeSelf);
         s.Run("click ChooseControlSchemeDialog BtnSwipes_Click");
