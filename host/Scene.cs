@@ -59,7 +59,7 @@ public static class Scene {
         for (int i = 1; i <= 4; i++) Add<AudioSource>("Sfx" + i + "Source", audio.gameObject);
         var music = Add<AudioSource>("MusicSource", audio.gameObject);
         music.gameObject.AddComponent<VolumeTweener>().time = 1;
-        audio.musicTitle = new AudioClip("MusicTitle", 60);
+        audio.musicTitle = music.clip = new AudioClip("MusicTitle", 60);
         audio.musicGame = new[] { new AudioClip("MusicGame1", 90), new AudioClip("MusicGame2", 90) };
         audio.sfxButtonClick = Clip("SfxButtonClick");
         audio.sfxGameStart = Clip("SfxGameStart");

@@ -89,6 +89,8 @@ public class MainMenuView : BaseView {
     }
 
     public override void Show() {
+        // A Hide within the fade time must not deactivate the menu shown again.
+        this.CancelInvoke("SetInactive");
         base.Show();
 
         // Update Highscore

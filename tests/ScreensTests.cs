@@ -209,8 +209,10 @@ public class ScreensTests {
         s.Restart();
         Assert.Equal((false, false, true, ControlScheme.Swipes), (AppDataManager.AppData.isMusicEnabled, AppDataManager.AppData.isSoundEnabled,
             AppDataManager.AppData.doesWantLeaderboards, AppDataManager.AppData.controlScheme));
-        s.Run("click MainMenuView BtnSettings_Click", "click SettingsView BtnToggleMusicState_Click", "wait 1");
+        s.Run("click MainMenuView BtnSettings_Click", "click SettingsView BtnToggleMusicState_Click", "click SettingsView BtnToggleSoundState_Click",
+            "key Escape", "click MainMenuView BtnStartGame_Click", "wait 1");
         Assert.True(AudioManager.Current.transform.Find("MusicSource").GetComponent<AudioSource>().isPlaying);
+        Assert.Equal("GameView", CanvasManager.Current.currentView.name);
     }
 
     [Fact]
@@ -219,9 +221,11 @@ public class ScreensTests {
         s.Run("click ActivateLeaderboardsDialog BtnNo_Click", "click MainMenuView BtnDormedexGames_Click");
         Assert.Contains("LblAbout: ", s.Run("show"));
         Assert.Equal("AboutView", CanvasManager.Current.currentView.name);
-        s.Run("key Escape", "wait 0.5");
+        // Back within the menu's fade-out time.
+        string show = s.Run("key Escape", "wait 1", "show");
         Assert.Equal("MainMenuView", CanvasManager.Current.currentView.name);
-        Assert.DoesNotContain("LblAbout", s.Run("show"));
+        Assert.DoesNotContain("LblAbout", show);
+        Assert.Contains("LblHighScore: 0", show);
     }
 
     [Fact]

@@ -123,6 +123,10 @@ namespace UnityEngine {
         public void Invoke(string methodName, float time) {
             Engine.invokes.Add((Time.time + time, Engine.nextId++, this, methodName));
         }
+
+        public void CancelInvoke(string methodName) {
+            Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName);
+        }
     }
 
     public sealed class WaitForSeconds {
