@@ -46,6 +46,10 @@ public class EventManager : MonoBehaviour {
 		OnLayersCompleted?.Invoke(new MultiLayerEventArgs { Layers = layers });
 	}
 
+	public void RaiseBlocksCutOff(List<Block> blocks) {
+		OnBlocksCutOff?.Invoke(new MultiBlockEventArgs { Blocks = blocks });
+	}
+
 	public void RaiseBeginGameOver() {
 		RaiseBeginGameOver(new List<Block>());
 	}

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The bomb: a click chooses it, and the next tap on the grid deletes the player's blocks in the
-/// 3 × 3 cells around the tapped cell.
+/// 3 × 3 cells around the tapped cell, and those it cuts off from the player's centre.
 /// </summary>
 public class FeatureBombPanel : MonoBehaviour {
 	public GameObject LblCount;
@@ -51,6 +51,21 @@ public class FeatureBombPanel : MonoBehaviour {
 		UpdateDisplay(animate: false);
 
 		yield return deleting;
+		// The player's blocks beyond the first empty ring around its centre (the rule of
+		// Player.updateBlockLayerNumbers) are cut off from it.
+		Vector3 center = GameManager.Current.player.transform.position;
+		int emptyLayerNum = 1;
+		while (emptyLayerNum < Grid.Current.w && Grid.Current.getLayer(center, emptyLayerNum, true).Any(t => t != null)) {
+			emptyLayerNum++;
+		}
+		List<Block> cutOff = new List<Block>();
+		for (int layerNum = emptyLayerNum + 1; layerNum < Grid.Current.w; layerNum++) {
+			cutOff.AddRange(Grid.Current.getLayer(center, layerNum, true).Where(t => t != null).Select(t => t.GetComponent<Block>()));
+		}
+		foreach (Block block in cutOff) {
+			StartCoroutine(block.StartDeleteCutOff());
+		}
+		EventManager.Current.RaiseBlocksCutOff(cutOff);
 		// The tap is the bomb's: the player reads touches again only once it is lifted.
 		while (Input.touchCount > 0) {
 			yield return null;

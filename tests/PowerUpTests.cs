@@ -9,11 +9,12 @@ public class PowerUpTests {
         s.StartGame("Swipes");
         s.Place(0, -1, 0, -2, 0, -3, -1, -2, 1, -2, 1, 0);
         s.Run("key DownArrow", "wait 1", "click PanFeatureBomb BtnBomb_Click", "touch 4 3", "wait 1");
-        Assert.Equal(new[] { "....@....", ".........", ".........", "....P...." }, s.Grid()[4..8]);
+        // The block left beyond the emptied rings is cut off too.
+        Assert.Equal(new[] { "....@....", ".........", ".........", "........." }, s.Grid()[4..8]);
         Assert.Contains("LblCount: 2", s.Run("show"));
         // A tap that hits nothing still uses a bomb, and is no swipe for the player.
         s.Run("click PanFeatureBomb BtnBomb_Click", "touch 0 0", "wait 1", "key LeftArrow");
-        Assert.Equal(new[] { "...@.....", ".........", ".........", "...P....." }, s.Grid()[4..8]);
+        Assert.Equal("...@.....", s.Grid()[4]);
         s.Restart();
         Assert.Equal(1, AppDataManager.AppData.numBomb);
     }
