@@ -76,12 +76,13 @@ public class Game {
     }
 
     /// <summary>
-    /// The current view, open modals, each active Text, and the grid from the top row down: `.`
+    /// The current view, the theme, open modals, each active Text, and the grid from the top row down: `.`
     /// empty, `@` the player's centre, `P` a player block, `G` a falling group's block.
     /// </summary>
     public static string Show() {
         var screen = new StringBuilder();
         screen.AppendLine("view: " + CanvasManager.Current.currentView.name);
+        screen.AppendLine("theme: " + ThemeManager.Current.currentTheme.name);
         foreach (var modal in UnityEngine.Object.FindObjectsOfType(typeof(BaseModalView))) screen.AppendLine("modal: " + modal.name);
         foreach (Text text in UnityEngine.Object.FindObjectsOfType(typeof(Text))) screen.AppendLine(text.name + ": " + text.text);
         Transform player = GameManager.Current.player.transform;

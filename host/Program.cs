@@ -1,5 +1,5 @@
 // The start: `dotnet run --project host [--data DIR] [--seed N] [--debug]`, then commands on
-// standard input, one a line (see README).
+// standard input, one a line (see README). A command that cannot run prints `error: ` and why.
 using System;
 using System.IO;
 
@@ -16,7 +16,11 @@ public static class Program {
         var game = new Game(data, seed, debug);
         string line;
         while ((line = Console.ReadLine()) != null) {
-            Console.Write(game.Run(line));
+            try {
+                Console.Write(game.Run(line));
+            } catch (Exception e) {
+                Console.WriteLine("error: " + e.GetBaseException().Message);
+            }
         }
     }
 }

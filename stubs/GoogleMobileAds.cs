@@ -1,5 +1,5 @@
-// Stand-in for the Google Mobile Ads SDK: ads "load" at once, showing and hiding print a line, and
-// an interstitial closes as soon as it is shown. Nothing is fetched.
+// Stand-in for the Google Mobile Ads SDK: ads "load" at once, loading (with the ad unit id), showing
+// and hiding print a line, and an interstitial closes as soon as it is shown. Nothing is fetched.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -35,9 +35,11 @@ namespace GoogleMobileAds.Api
 
     public class BannerView
     {
-        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
+        private readonly string adUnitId;
 
-        public void LoadAd(AdRequest request) { }
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { this.adUnitId = adUnitId; }
+
+        public void LoadAd(AdRequest request) { Console.WriteLine("Ads: banner loaded " + adUnitId); }
 
         public void Show() { Console.WriteLine("Ads: banner shown"); }
 
@@ -47,12 +49,13 @@ namespace GoogleMobileAds.Api
     public class InterstitialAd
     {
         private bool isLoaded;
+        private readonly string adUnitId;
 
         public event EventHandler<EventArgs> OnAdClosed;
 
-        public InterstitialAd(string adUnitId) { }
+        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
 
-        public void LoadAd(AdRequest request) { isLoaded = true; }
+        public void LoadAd(AdRequest request) { isLoaded = true; Console.WriteLine("Ads: interstitial loaded " + adUnitId); }
 
         public bool IsLoaded() { return isLoaded; }
 

@@ -19,7 +19,8 @@ public class ServicesTests {
         using var s = new Session();
         Assert.Contains("modal: StoreDialog", s.Run(BuyAll.Take(1).Append("show").ToArray()));
         string bought = s.Run(BuyAll.Skip(1).Append("show").ToArray());
-        Assert.Contains("Store: remove_ads not paid\nStore: more_bombs not paid\nStore: more_swap_blocks not paid", bought);
+        Assert.Equal(new[] { "Store: remove_ads not paid", "Store: more_bombs not paid", "Store: more_swap_blocks not paid" },
+            bought.Split('\n').Where(l => l.StartsWith("Store:")));
         Assert.Contains("view: MainMenuView", bought);
         Assert.DoesNotContain("modal: StoreDialog", bought);
         Assert.Equal((0, 3, 3), (AppDataManager.AppData.hasRemovedAds, AppDataManager.AppData.numBomb, AppDataManager.AppData.numChangeNext));

@@ -16,15 +16,15 @@ namespace UnityEngine {
         public AudioClip(string name, float length) { this.name = name; this.length = length; }
     }
 
-    /// <summary>Plays until the clip's length has passed.</summary>
+    /// <summary>Plays until the clip's length has passed, and prints what it plays and stops.</summary>
     public class AudioSource : Component {
         public AudioClip clip;
         public float volume = 1;
         float playedAt = float.NaN;
 
         public bool isPlaying => clip != null && Time.time - playedAt < clip.length;
-        public void Play() { playedAt = Time.time; }
-        public void Stop() { playedAt = float.NaN; }
+        public void Play() { playedAt = Time.time; Console.WriteLine("Audio: " + name + " plays " + clip?.name); }
+        public void Stop() { playedAt = float.NaN; Console.WriteLine("Audio: " + name + " stops"); }
     }
 
     public class Sprite : Object {
