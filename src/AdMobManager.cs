@@ -162,11 +162,11 @@ public class AdMobManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A game over with no loaded interstitial shows nothing.
+    /// A game over with no loaded interstitial, or after ads are removed, shows nothing.
     /// </summary>
     public void ShowInterstitial()
     {
-        if (interstitial != null && interstitial.IsLoaded())
+        if (AppDataManager.AppData.hasRemovedAds != 1 && interstitial != null && interstitial.IsLoaded())
         {
             interstitial.Show();
         }
@@ -175,6 +175,7 @@ public class AdMobManager : MonoBehaviour
     public void HandleInterstitialClosed(object sender, EventArgs args)
     {
         interstitial.Destroy();
+        interstitial = null;
     }
 
     #endregion
@@ -187,9 +188,9 @@ public class AdMobManager : MonoBehaviour
 
         Vector2 rectSize = CanvasManager.Current.GetAdContainerSize();
 
-        // Pixels are converted to density-independent units by dividing by dpi/160 rounded.
+        // Pixels are converted to density-independent units by dividing by dpi/160 rounded, at least 1.
         // Example: a 1080 × 150 px container at 480 dpi uses factor 3, giving 360 × 50.
-        AdSize adSize = new AdSize((int)(rectSize.x / Mathf.RoundToInt(Screen.dpi / 160f)), (int)(rectSize.y / Mathf.RoundToInt(Screen.dpi / 160f)));
+        AdSize adSize = new AdSize((int)(rectSize.x / Mathf.Max(1, Mathf.RoundToInt(Screen.dpi / 160f))), (int)(rectSize.y / Mathf.Max(1, Mathf.RoundToInt(Screen.dpi / 160f))));
 
         Debug.Log("Ad Banner Setup");
         Debug.Log(string.Format("Rect Size {0} x {1}", rectSize.x, rectSize.y));

@@ -95,13 +95,13 @@ public class GameView : BaseView {
     }
 
     private IEnumerator CheckScoreMilestone(ScoreChangedEventArgs e, float delay) {
-        yield return new WaitForSeconds(delay);
-        Debug.Log(string.Format("check score milestone, {0}, {1}", e.Score, e.Score - e.CalculatedScore));
-        // The previous score is rebuilt from the total at check time, not at event time. For
+        // The previous score is rebuilt from the total at event time, before the delay. For
         // example, a total of 1020 with CalculatedScore 40 gives 980, which crosses 1000 and shows
-        // "GREAT!". Another score change within the delay shifts both numbers.
+        // "GREAT!". Another score change within the delay does not shift either number.
         int currentScore = ScoreManager.Current.score;
         int previousScore = currentScore - e.CalculatedScore;
+        yield return new WaitForSeconds(delay);
+        Debug.Log(string.Format("check score milestone, {0}, {1}", e.Score, e.Score - e.CalculatedScore));
         // Thresholds are tested from highest to lowest, so a jump across several shows only the
         // highest. For example, 480 to 2010 shows "WOW!" only.
         if (currentScore >= 5000 && previousScore < 5000) {

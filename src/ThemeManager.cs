@@ -44,6 +44,7 @@ public class ThemeManager : MonoBehaviour {
 		else
 			go = GetThemeByName(DAY_THEME_NAME);
 
+		Destroy(currentTheme);
 		ChangeTheme(go);
 	}
 

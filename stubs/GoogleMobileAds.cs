@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK: ads "load" at once, loading (with the ad unit id), showing
-// and hiding print a line, and an interstitial closes as soon as it is shown. Nothing is fetched.
+// and hiding print a line, and an interstitial closes as soon as it is shown. An interstitial cannot
+// be used after Destroy. Nothing is fetched.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -49,6 +50,7 @@ namespace GoogleMobileAds.Api
     public class InterstitialAd
     {
         private bool isLoaded;
+        private bool isDestroyed;
         private readonly string adUnitId;
 
         public event EventHandler<EventArgs> OnAdClosed;
@@ -57,7 +59,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request) { isLoaded = true; Console.WriteLine("Ads: interstitial loaded " + adUnitId); }
 
-        public bool IsLoaded() { return isLoaded; }
+        public bool IsLoaded() { CheckNotDestroyed(); return isLoaded; }
 
         /// <summary>
         /// Shows a loaded ad once, then raises OnAdClosed at once.
@@ -76,7 +78,15 @@ namespace GoogleMobileAds.Api
             }
         }
 
-        public void Destroy() { isLoaded = false; }
+        public void Destroy() { CheckNotDestroyed(); isDestroyed = true; isLoaded = false; }
+
+        private void CheckNotDestroyed()
+        {
+            if (isDestroyed)
+            {
+                throw new InvalidOperationException("interstitial used after Destroy");
+            }
+        }
     }
 }
 

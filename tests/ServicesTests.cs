@@ -70,10 +70,16 @@ public class ServicesTests {
     [Fact]
     public void BannerIsSetUpAfterTwoSecondsAndInterstitialLoadsAtStartAndShowsAtGameOver() {
         using var s = new Session();
+        UnityEngine.Screen.dpi = 60;
         Assert.DoesNotContain("Ads:", s.Run("wait 1.9"));
-        Assert.Equal("Ads: banner shown", LastBanner(s.Run("wait 0.2")));
+        string setUp = s.Run("wait 0.2");
+        Assert.Equal("Ads: banner shown", LastBanner(setUp));
+        Assert.Contains("Adsize Size 1080 x 150", setUp);
         s.StartGame();
         Assert.Contains("Ads: interstitial shown", s.Run("click GameView BtnPause_Click", "click GameView BtnHome_Click", "wait 3"));
+        string again = s.Run("click MainMenuView BtnStartGame_Click", "wait 1", "click GameView BtnPause_Click", "click GameView BtnHome_Click", "wait 3");
+        Assert.DoesNotContain("Ads: interstitial", again);
+        Assert.DoesNotContain("Exception", again);
         s.Restart();
         Assert.NotNull(AppDataManager.AppData.lastInterstitialAtString);
     }
@@ -121,6 +127,20 @@ public class ServicesTests {
             "Analytics: level_start level_name=1", "Analytics: level_up level=2", "Analytics: event_feature_bomb num_block_destroyed=1",
             "Analytics: post_score score=80 level=2", "Analytics: level_end level_name=2 success=N/A", "Analytics: screen MainMenuView class=MainMenuView",
         }, logged);
+    }
+
+    [Fact]
+    public void AnInterstitialLoadedBeforeAdsAreRemovedIsNotShown() {
+        Store unpaid = Store.Current;
+        Store.Current = new PaidStore();
+        try {
+            using var s = new Session();
+            s.StartGame();
+            IAPManager.BuyProductID(IAPManager.kProductIDRemoveAds);
+            Assert.DoesNotContain("Ads: interstitial shown", s.Run("click GameView BtnPause_Click", "click GameView BtnHome_Click", "wait 3"));
+        } finally {
+            Store.Current = unpaid;
+        }
     }
 
     [Fact]
