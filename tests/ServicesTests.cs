@@ -8,8 +8,22 @@ public class ServicesTests {
     static readonly string[] BuyAll = { "click MainMenuView BtnStore_Click", "click StoreDialog BtnRemoveAds_Click",
         "click StoreDialog BtnMoreBombs_Click", "click StoreDialog BtnMoreSwapBlocks_Click", "click StoreDialog BtnClose_Click" };
 
+    /// <summary>Leaves a running game for home and waits out the game over.</summary>
+    static readonly string[] EndGame = { "click GameView BtnPause_Click", "click GameView BtnHome_Click", "wait 3" };
+
     class PaidStore : Store {
         public override void Purchase(string productId, Action<string, bool> onAnswer) => onAnswer(productId, true);
+    }
+
+    /// <summary>Runs the body with a store that answers paid, then puts the unpaid one back.</summary>
+    static void WithPaidStore(Action body) {
+        Store unpaid = Store.Current;
+        Store.Current = new PaidStore();
+        try {
+            body();
+        } finally {
+            Store.Current = unpaid;
+        }
     }
 
     static string LastBanner(string output) => output.Split('\n').Last(l => l.StartsWith("Ads: banner")).Trim();
@@ -76,8 +90,8 @@ public class ServicesTests {
         Assert.Equal("Ads: banner shown", LastBanner(setUp));
         Assert.Contains("Adsize Size 1080 x 150", setUp);
         s.StartGame();
-        Assert.Contains("Ads: interstitial shown", s.Run("click GameView BtnPause_Click", "click GameView BtnHome_Click", "wait 3"));
-        string again = s.Run("click MainMenuView BtnStartGame_Click", "wait 1", "click GameView BtnPause_Click", "click GameView BtnHome_Click", "wait 3");
+        Assert.Contains("Ads: interstitial shown", s.Run(EndGame));
+        string again = s.Run("click MainMenuView BtnStartGame_Click", "wait 1") + s.Run(EndGame);
         Assert.DoesNotContain("Ads: interstitial", again);
         Assert.DoesNotContain("Exception", again);
         s.Restart();
@@ -92,7 +106,7 @@ public class ServicesTests {
         string last = DateTime.UtcNow.AddSeconds(-secondsAgo).ToString("o");
         AppDataManager.AppData.lastInterstitialAtString = last;
         s.StartGame();
-        Assert.Equal(loads, s.Run("click GameView BtnPause_Click", "click GameView BtnHome_Click", "wait 3").Contains("Ads: interstitial shown"));
+        Assert.Equal(loads, s.Run(EndGame).Contains("Ads: interstitial shown"));
         Assert.Equal(loads, AppDataManager.AppData.lastInterstitialAtString != last);
     }
 
@@ -131,23 +145,17 @@ public class ServicesTests {
 
     [Fact]
     public void AnInterstitialLoadedBeforeAdsAreRemovedIsNotShown() {
-        Store unpaid = Store.Current;
-        Store.Current = new PaidStore();
-        try {
+        WithPaidStore(() => {
             using var s = new Session();
             s.StartGame();
             IAPManager.BuyProductID(IAPManager.kProductIDRemoveAds);
-            Assert.DoesNotContain("Ads: interstitial shown", s.Run("click GameView BtnPause_Click", "click GameView BtnHome_Click", "wait 3"));
-        } finally {
-            Store.Current = unpaid;
-        }
+            Assert.DoesNotContain("Ads: interstitial shown", s.Run(EndGame));
+        });
     }
 
     [Fact]
     public void PaidPurchasesRemoveAdsForGoodAndAddTwentyFiveBombsAndSwaps() {
-        Store unpaid = Store.Current;
-        Store.Current = new PaidStore();
-        try {
+        WithPaidStore(() => {
             using var s = new Session();
             Assert.Equal("Ads: banner hidden", LastBanner(s.Run(BuyAll.Prepend("wait 2").ToArray())));
             s.Restart();
@@ -157,8 +165,6 @@ public class ServicesTests {
             Assert.Equal(2, shown.Split('\n').Count(l => l == "LblCount: 28"));
             Assert.Equal("Ads: banner hidden", LastBanner(shown));
             Assert.Null(AppDataManager.AppData.lastInterstitialAtString);
-        } finally {
-            Store.Current = unpaid;
-        }
+        });
     }
 }
