@@ -85,9 +85,9 @@ public class Block : MonoBehaviour
     {
         newPosition = Grid.Current.roundVec2(newPosition);
         Vector2 playerPos = Grid.Current.roundVec2(GameManager.Current.player.transform.position);
-        float maxX = Mathf.Abs(playerPos.x - newPosition.x);
-        float maxY = Mathf.Abs(playerPos.y - newPosition.y);
-        float maxDist = Mathf.Max(maxX, maxY);
+        float distX = Mathf.Abs(playerPos.x - newPosition.x);
+        float distY = Mathf.Abs(playerPos.y - newPosition.y);
+        float maxDist = Mathf.Max(distX, distY);
         this.currentLayer = (int)maxDist;
         yield return StartCoroutine(ChangeLayer(this.currentLayer));
     }

@@ -29,11 +29,11 @@ public class GameCenterService : IStoreLeaderboardManager {
 		}
 
 		// Don't attempt this too often, or things can get messy...
-		float timetest = Time.time;
+		float currentTime = Time.time;
 		float earliestLoginAttempt = lastLoginAttempt + LeaderboardManager.SECONDS_BETWEEN_SOCIAL_LOGIN_ATTEMPTS;
 		// Attempts are limited to one per SECONDS_BETWEEN_SOCIAL_LOGIN_ATTEMPTS (60) on Time.time,
 		// and zero means no limit is pending. A failed attempt at 10 s blocks retries until 70 s.
-		if ((lastLoginAttempt > 0) && (timetest < earliestLoginAttempt)) {
+		if ((lastLoginAttempt > 0) && (currentTime < earliestLoginAttempt)) {
 			Debug.Log("Attempting to login again too soon");
 			return;
 		}
@@ -41,7 +41,7 @@ public class GameCenterService : IStoreLeaderboardManager {
 		try {
 			// The attempt time is recorded before Authenticate, so a throwing call still counts
 			// toward the limit.
-			lastLoginAttempt = timetest;
+			lastLoginAttempt = currentTime;
 			// A call to Authenticate will display a GameCenter login prompt
 			Social.localUser.Authenticate((bool success, string msg) => {
 				if (success) {

@@ -230,10 +230,10 @@ public class Player : MonoBehaviour {
 	}
 
 	private bool isBlockCollided(Vector2 v) {
-		Transform justAboveBlock = getCollidedBlockTransform(v);
+		Transform collidedBlock = getCollidedBlockTransform(v);
 		// Cells holding this player's own blocks don't count, because the grid still holds them
 		// during the check.
-		if (justAboveBlock != null && justAboveBlock.parent != transform) {
+		if (collidedBlock != null && collidedBlock.parent != transform) {
 			return true;
 		}
 		return false;

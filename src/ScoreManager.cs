@@ -56,11 +56,11 @@ public class ScoreManager : MonoBehaviour {
 		ChangeScore(deltaScore, multilayerMultiplier, levelMultiplier);
 	}
 
-	private void ChangeScore(int deltaScore, int multiLayermultiplier, int levelMultiplier) {
-		score += deltaScore * multiLayermultiplier * levelMultiplier;
+	private void ChangeScore(int deltaScore, int multiLayerMultiplier, int levelMultiplier) {
+		score += deltaScore * multiLayerMultiplier * levelMultiplier;
 
 		// The event carries the unmultiplied delta and both multipliers, not the amount added.
-		EventManager.Current.RaiseScoreChanged(deltaScore, multiLayermultiplier, levelMultiplier);
+		EventManager.Current.RaiseScoreChanged(deltaScore, multiLayerMultiplier, levelMultiplier);
 
 		// The record is saved on every increase past it. NewHighscore is raised only once per run,
 		// until Reset.
