@@ -134,7 +134,7 @@ public class GameView : BaseView {
             messagePos = pos.GetValueOrDefault();
         }
 
-        GameObject messageObject = (GameObject)GameObject.Instantiate(this.PrefabGameMessage);
+        GameObject messageObject = GameObject.Instantiate(this.PrefabGameMessage);
         // The message is parented to the canvas so it renders with the UI.
         messageObject.transform.SetParent(CanvasManager.Current.canvas.transform);
         messageObject.GetComponent<GameMessage>().InitWithMessage(messagePos, message);
@@ -164,7 +164,7 @@ public class GameView : BaseView {
         Vector3 worldPos = Camera.main.ScreenToWorldPoint(position);
         worldPos = new Vector3(worldPos.x, worldPos.y, 0);
 
-        GameObject instance = (GameObject)Instantiate(this.PrefabNewHighscoreFX, worldPos, Quaternion.identity);
+        Instantiate(this.PrefabNewHighscoreFX, worldPos, Quaternion.identity);
     }
 
     private void OnBeginGameOverHandler(System.EventArgs e) {
@@ -343,7 +343,7 @@ public class GameView : BaseView {
         Sprite themeSprite = null;
         // The theme is told apart by the substring "DayTheme" in its name. The button shows the
         // moon in a day theme and the sun otherwise.
-        if (ThemeManager.Current.currentTheme.name.Contains("DayTheme")) {
+        if (ThemeManager.Current.currentTheme.name.Contains(ThemeManager.DAY_THEME_NAME)) {
             themeSprite = Settings.Current.spriteMoon;
         } else {
             themeSprite = Settings.Current.spriteSun;

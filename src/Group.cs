@@ -127,8 +127,7 @@ public class Group : MonoBehaviour
     public bool hasHitBottom()
     {
         Vector2 v = Grid.Current.roundVec2(transform.position);
-        bool ret = v.y < 0;
-        return ret;
+        return v.y < 0;
     }
 
     #region Routine 1. Add blocks to player

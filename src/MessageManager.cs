@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class MessageManager : MonoBehaviour {
+public class MessageManager : MonoBehaviour {
 	/// <summary>
 	/// The handler is attached only while enabled, so a disabled manager receives no score changes.
 	/// </summary>

@@ -145,7 +145,7 @@ public class SettingsView : BaseView {
         Sprite themeSprite = null;
         // The theme is told apart by the substring "DayTheme" in its name. The moon shows in a day
         // theme and the sun otherwise. The button needs a child named "Image".
-        if (ThemeManager.Current.currentTheme.name.Contains("DayTheme")) {
+        if (ThemeManager.Current.currentTheme.name.Contains(ThemeManager.DAY_THEME_NAME)) {
             themeSprite = Settings.Current.spriteMoon;
         } else {
             themeSprite = Settings.Current.spriteSun;
