@@ -81,7 +81,7 @@ public class AdMobManager : MonoBehaviour
 
     #endregion
 
-    #region Events
+    #region Banner
 
     void RefreshBannerView()
     {

@@ -154,7 +154,7 @@ public class GameView : BaseView {
         // Play New Highscore sfx
         AudioManager.Current.PlaySfx(AudioManager.Current.sfxNewHighscore);
 
-        // Show show the New Highscore effect
+        // Show the New Highscore effect
         this.ShowNewHighscoreEffectAt(this.ImgTrophyIcon.transform.position);
     }
 

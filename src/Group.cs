@@ -130,7 +130,7 @@ public class Group : MonoBehaviour
         return v.y < 0;
     }
 
-    #region Routine 1. Add blocks to player
+    #region Add blocks to player
 
     public int getNumBlocks()
     {
@@ -210,7 +210,7 @@ public class Group : MonoBehaviour
             StartCoroutine(child.GetComponent<Block>().StartRipple(currentDelay));
         }
 
-        // Now destory this old group
+        // Now destroy this old group
         Invoke("Destroy", currentDelay + 1);
 
         yield return null;
@@ -296,7 +296,7 @@ public class Group : MonoBehaviour
         var x = 0;
         var y = 0;
 
-        // Calculate the top left as X like y
+        // Calculate the top left from the lowest x and the highest y
 
         foreach (Transform child in transform)
         {
