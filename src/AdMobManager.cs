@@ -190,7 +190,8 @@ public class AdMobManager : MonoBehaviour
 
         // Pixels are converted to density-independent units by dividing by dpi/160 rounded, at least 1.
         // Example: a 1080 × 150 px container at 480 dpi uses factor 3, giving 360 × 50.
-        AdSize adSize = new AdSize((int)(rectSize.x / Mathf.Max(1, Mathf.RoundToInt(Screen.dpi / 160f))), (int)(rectSize.y / Mathf.Max(1, Mathf.RoundToInt(Screen.dpi / 160f))));
+        int densityFactor = Mathf.Max(1, Mathf.RoundToInt(Screen.dpi / 160f));
+        AdSize adSize = new AdSize((int)(rectSize.x / densityFactor), (int)(rectSize.y / densityFactor));
 
         Debug.Log("Ad Banner Setup");
         Debug.Log(string.Format("Rect Size {0} x {1}", rectSize.x, rectSize.y));
