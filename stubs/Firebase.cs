@@ -26,11 +26,6 @@ namespace Firebase.Analytics
         public const string ParameterScore = "score";
         public const string ParameterSuccess = "success";
 
-        public static void LogEvent(string name, string parameterName, int parameterValue)
-        {
-            LogEvent(name, new Parameter(parameterName, parameterValue));
-        }
-
         public static void LogEvent(string name, string parameterName, long parameterValue)
         {
             LogEvent(name, new Parameter(parameterName, parameterValue));
